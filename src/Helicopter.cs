@@ -401,8 +401,8 @@ public class Helicopter : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reached from the Invoke or the tilt countdown; OnHit fires here at the explosion, while
-    /// OnDestroy fires on each rotor hit.
+    /// Reached from the Invoke or the tilt countdown; OnDestroy fires here at the explosion, while
+    /// OnHit fires on each rotor hit.
     /// </summary>
     private void SetDestory()
     {
@@ -410,9 +410,9 @@ public class Helicopter : MonoBehaviour {
         // Zero scale hides the craft at once; deactivation waits until the fragments have spawned.
         transform.localScale = Vector3.zero;
         Instantiate(expoEffct, center.position, center.rotation);
-        if (OnHit != null)
+        if (OnDestroy != null)
         {
-            OnHit();
+            OnDestroy();
         }
 
         for (int i = 0; i < breakBodys.Length; i++)
@@ -445,9 +445,9 @@ public class Helicopter : MonoBehaviour {
         if (collision.contacts[0].thisCollider.transform.IsChildOf(uper) && powerValue !=0)
         {
             Instantiate(hitEffect, collision.contacts[0].point, Quaternion.Euler(Vector3.zero));
-            if (OnDestroy!=null)
+            if (OnHit!=null)
             {
-                OnDestroy();
+                OnHit();
             }
             hp -= 1;
         }

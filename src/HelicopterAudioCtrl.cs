@@ -38,10 +38,10 @@ public class HelicopterAudioCtrl : MonoBehaviour
         audioSound.loop = true;
         audioSound.spatialBlend = effect3D;
         audioSound.Play();
-        // Deactivates the whole GameObject, including the Helicopter on it, not just the sound.
+        // Sound off in the settings switches off only this AudioSource, not the craft it sits on.
         if (PersistentAudioSettings.MixerVolume == 0f)
         {
-            audioSound.gameObject.SetActive(false);
+            audioSound.enabled = false;
         }
 
     }
@@ -68,8 +68,8 @@ public class HelicopterAudioCtrl : MonoBehaviour
     /// </summary>
     public void SetAudioStop()
     {
-        // Deactivates the whole object this component sits on, not only the AudioSource.
-        audioSound.gameObject.SetActive(false);
+        // Switches off only the AudioSource, not the object this component sits on.
+        audioSound.enabled = false;
     }
 
 }
