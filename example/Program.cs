@@ -88,6 +88,13 @@ public class Scene
             });
     }
 
+    /// <summary>Rolls the craft over on z, keeping its heading.</summary>
+    public void Tilt(float degrees)
+    {
+        var t = helicopter.transform;
+        t.rotation = Quaternion.Euler(new Vector3(0, t.eulerAngles.y, degrees));
+    }
+
     public string Status()
     {
         var h = helicopter;
@@ -139,7 +146,7 @@ public static class Program
                     scene.Contact(scene.airWall);
                     break;
                 case "tilt" when number:
-                    h.transform.rotation = Quaternion.Euler(new Vector3(0, h.transform.eulerAngles.y, value));
+                    scene.Tilt(value);
                     break;
                 case "pause":
                     TimeManager.scale = 0;
