@@ -100,14 +100,14 @@ public class Scene
         var h = helicopter;
         var rigidbody = h.GetComponent<Rigidbody>();
         var sound = h.GetComponent<AudioSource>();
-        var car = this.car.transform.GetComponentsInChildren<AudioSource>();
+        var carSounds = car.transform.GetComponentsInChildren<AudioSource>();
         var spawned = FrameLoop.objects.Where(o => o.name.EndsWith("(Clone)")).GroupBy(o => o.name).Select(g => g.Key + " x" + g.Count());
         return string.Format(CultureInfo.InvariantCulture,
             "{0} hp {1} power {2:0.00} height {3:0.0} speed {4:0.0} heading {5:0} tilt x {6:0} z {7:0} rotor {8:0}/s sound {9} pitch {10:0.00} volume {11:0.00}"
             + " | car speed {12:0.0} run {13:0.00} engine {14:0.00} pitch {15:0.00} | interstitial {16} | spawned: {17}",
             h.state, h.hp, h.powerValue, h.transform.position.y, rigidbody.velocity.magnitude, h.transform.eulerAngles.y,
             h.bodyAngle.x, h.bodyAngle.z, rotorRate, sound.enabled && h.gameObject.activeInHierarchy ? "on" : "off", sound.pitch, sound.volume,
-            this.car.GetComponent<Rigidbody>().velocity.magnitude, car[1].volume, car[0].volume, car[1].pitch,
+            car.GetComponent<Rigidbody>().velocity.magnitude, carSounds[1].volume, carSounds[0].volume, carSounds[1].pitch,
             AdmobAd.Instance().interstitialLoaded ? "loaded" : "not loaded", string.Join(", ", spawned.DefaultIfEmpty("nothing")));
     }
 }
