@@ -231,12 +231,12 @@ public class Helicopter : MonoBehaviour {
     }
 
     /// <summary>
-    /// Euler angles become -180..180, so level reads -180 and 350 reads 170; the 5-degree dead band
-    /// sits around a raw angle of 180.
+    /// Angles become the signed turn back to level, -180..180, so 350 reads 10 and 10 reads -10; the
+    /// 5-degree dead band sits around level.
     /// </summary>
     private void FlyStale()
     {
-        Vector3 angle = transform.eulerAngles - Vector3.one*180;
+        Vector3 angle = new Vector3(Mathf.DeltaAngle(transform.eulerAngles.x, 0), 0, Mathf.DeltaAngle(transform.eulerAngles.z, 0));
         if (angle.z > 5)
         {
             rigibody.AddTorque(transform.forward * angle.z * stableValue, ForceMode.Impulse);

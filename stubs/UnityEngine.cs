@@ -68,6 +68,7 @@ public static class Mathf
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float MoveTowards(float current, float target, float maxDelta) =>
         Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+    public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 }
 
 public static class Time

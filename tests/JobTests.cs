@@ -64,6 +64,7 @@ public class JobTests
         Input.SetAxis("LeftVertical", 1);
         scene.Run(9);
         Assert.InRange(transform.position.y, 79.9f, 80.1f);
+        Assert.Equal(Vector3.zero, rigidbody.angularVelocity);
         Input.SetAxis("LeftVertical", 0);
         Input.SetAxis("Vertical", 1);
         scene.Run(2);
