@@ -6,7 +6,7 @@ using static Helicopter.HelicoperState;
 // The engine stand-in holds one scene, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     [Fact]
     public void TestPushMovesTheRigidbodyAlongX()
