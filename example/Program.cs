@@ -1,4 +1,4 @@
-// The start: does the engine's part for src/. It builds the objects a scene would hold, runs the
+// The example: does the engine's part for src/. It builds the objects a scene would hold, runs the
 // stand-in's frame loop and plays the sticks from commands typed one a line.
 using System;
 using System.Globalization;

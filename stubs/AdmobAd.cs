@@ -1,5 +1,5 @@
 // Stand-in for the AdmobAd plugin, the ad service: it loads nothing and remembers what it was
-// asked, so the start can show it.
+// asked, so the example can show it.
 public class AdmobAd
 {
     static AdmobAd instance;

@@ -1,6 +1,6 @@
 // Stand-ins for the touch-stick input packages CnControls and Standard Assets' CrossPlatformInput:
 // on a desktop with no touch sticks both read the device's axes, here the engine stand-in's
-// UnityEngine.Input, whose axes the start sets.
+// UnityEngine.Input, whose axes the example sets.
 namespace CnControls
 {
     public static class CnInputManager

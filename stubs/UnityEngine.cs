@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine, the engine that hosts the game: only the members that src/, the
-// start and the tests call, plus a frame loop of its own (FrameLoop). Sound and drawing are not
-// rebuilt (AudioSource.Play and Debug.DrawLine do nothing); contacts are reported by the start.
+// example and the tests call, plus a frame loop of its own (FrameLoop). Sound and drawing are not
+// rebuilt (AudioSource.Play and Debug.DrawLine do nothing); contacts are reported by the example.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +80,7 @@ public static class Input
 {
     internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
     public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
-    /// <summary>The stand-in's own: the start plays the sticks through it.</summary>
+    /// <summary>The stand-in's own: the example plays the sticks through it.</summary>
     public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 }
 
